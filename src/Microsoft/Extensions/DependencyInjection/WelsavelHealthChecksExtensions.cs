@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Diagnostics.HealthChecks;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using RabbitMQ.Client;
 using System;
 using System.Collections.Generic;
@@ -46,6 +47,7 @@ namespace Microsoft.Extensions.DependencyInjection
                 builder.Services.Configure<RabbitMqOptions>(x =>
                 {
                     x.HostName = options.HostName;
+                    x.Port = options.Port;
                     x.UserName = options.UserName;
                     x.Password = options.Password;
                     x.VirtualHost = options.VirtualHost;
@@ -61,8 +63,8 @@ namespace Microsoft.Extensions.DependencyInjection
                     });
                 }
 
-                // AddSingleton appends, so each call adds one more publisher instance.
-                builder.Services.AddSingleton<IHealthCheckPublisher, WelsavelRabbitMqPublisher>();
+                // TryAddEnumerable keeps a single publisher when both configuration and code set one.
+                builder.Services.TryAddEnumerable(ServiceDescriptor.Singleton<IHealthCheckPublisher, WelsavelRabbitMqPublisher>());
             }
         }
 
@@ -183,8 +185,8 @@ namespace Microsoft.Extensions.DependencyInjection
         {
             var (builder, opt) = InitializeHealthCheck(services, options);
 
-            // Configuration is read before the publisher from code is added, so when both are set
-            // two IHealthCheckPublisher singletons are registered and both run.
+            // Configuration is read before the publisher from code is added; when both are set the
+            // options of both are applied to the one publisher.
             if (opt.ReadFromConfig)
                 AddHealthCheckFromConfig(services, builder);
 
@@ -218,7 +220,7 @@ namespace Microsoft.Extensions.DependencyInjection
                         failureStatus: couchdb.Value.CastStatus(),
                         tags: couchdb.Value.Tags2Enumerable(),
                         timeout: default,
-                        httpClientSetup: (sp, client) =>
+                        configureClient: (sp, client) =>
                         {
                             // Basic authentication header is "user:password" in UTF-8, Base64
                             // encoded; TryAddWithoutValidation keeps the value as is without
@@ -245,10 +247,8 @@ namespace Microsoft.Extensions.DependencyInjection
                             // parsed again below.
                             foreach (var g in url.Value.Group.Where(x => Uri.TryCreate(x.URL.ValueByExpression(configuration), UriKind.RelativeOrAbsolute, out var result)))
                             {
-                                opt.AddUri(new Uri(g.URL.ValueByExpression(configuration)));
-                                // UseHttpMethod is called per entry, so the method of the last
-                                // kept entry applies to the whole group.
-                                opt.UseHttpMethod(GetHttpMethod(g.HttpMethod));
+                                // Each entry is sent with its own method.
+                                opt.AddUri(new Uri(g.URL.ValueByExpression(configuration)), setup => setup.UseHttpMethod(GetHttpMethod(g.HttpMethod)));
                             }
                         },
                         name: url.Key,
@@ -297,6 +297,11 @@ namespace Microsoft.Extensions.DependencyInjection
             {
                 foreach (var directory in healthCheckOptions.Directory)
                 {
+#if NETCOREAPP3_1 || NET5_0
+                    // On netcoreapp3.1 and net5.0 builds the inline check stands in for the folder
+                    // check, so each configured directory yields one registration.
+                    AddFolderForNetCore3_1_OR_5_0(directory, builder, configuration);
+#else
                     builder.AddFolder(setup =>
                     {
                         setup.AddFolder(directory.Value.Path.ValueByExpression(configuration));
@@ -305,10 +310,7 @@ namespace Microsoft.Extensions.DependencyInjection
                         failureStatus: directory.Value.CastStatus(),
                         tags: directory.Value.Tags2Enumerable()
                         );
-
-                    // Adds a second check named like the folder check, so each configured
-                    // directory yields two registrations under the same name.
-                    AddFolderForNetCore3_1_OR_5_0(directory, builder, configuration);
+#endif
                 }
             }
         }
@@ -374,7 +376,6 @@ namespace Microsoft.Extensions.DependencyInjection
                     builder.AddSqlServer(
                         connectionString: sql.Value.ConnectionString.ValueByExpression(configuration),
                         name: sql.Key,
-                        healthQuery: default,
                         failureStatus: sql.Value.CastStatus(),
                         tags: sql.Value.Tags2Enumerable()
                         );
@@ -434,7 +435,6 @@ namespace Microsoft.Extensions.DependencyInjection
             builder.AddSqlServer(
                 connectionString: config.ConnectionString,
                 name: name,
-                healthQuery: default,
                 failureStatus: config.CastStatus(),
                 tags: config.Tags2Enumerable()
                 );
@@ -468,8 +468,7 @@ namespace Microsoft.Extensions.DependencyInjection
                     // during setup.
                     config.Group.ToList().ForEach(g =>
                     {
-                        opt.AddUri(new Uri(g.URL));
-                        opt.UseHttpMethod(GetHttpMethod(g.HttpMethod));
+                        opt.AddUri(new Uri(g.URL), setup => setup.UseHttpMethod(GetHttpMethod(g.HttpMethod)));
                     });
                 },
                 name: name,
@@ -499,6 +498,11 @@ namespace Microsoft.Extensions.DependencyInjection
         }
         private static void AddDirectory(IHealthChecksBuilder builder, string name, DirectoryConfig config)
         {
+#if NETCOREAPP3_1 || NET5_0
+            // A null configuration tells the check to use the path literally rather than resolving
+            // it as an expression.
+            AddFolderForNetCore3_1_OR_5_0(new KeyValuePair<string, DirectoryConfig>(name, config), builder, null);
+#else
             builder.AddFolder(setup =>
             {
                 setup.AddFolder(config.Path);
@@ -507,10 +511,7 @@ namespace Microsoft.Extensions.DependencyInjection
                 failureStatus: config.CastStatus(),
                 tags: config.Tags2Enumerable()
                 );
-
-            // A null configuration tells the check to use the path literally rather than resolving
-            // it as an expression.
-            AddFolderForNetCore3_1_OR_5_0(new KeyValuePair<string, DirectoryConfig>(name, config), builder, null);
+#endif
         }
         private static void AddRedis(IHealthChecksBuilder builder, string name, RedisConfig config)
         {
@@ -561,7 +562,7 @@ namespace Microsoft.Extensions.DependencyInjection
                 failureStatus: config.CastStatus(),
                 tags: config.Tags2Enumerable(),
                 timeout: default,
-                httpClientSetup: (sp, client) =>
+                configureClient: (sp, client) =>
                 {
                     client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", $"Basic {Convert.ToBase64String(Encoding.UTF8.GetBytes(string.Join(":", config.Username, config.Password)))}");
                 }

@@ -1,0 +1,7 @@
+namespace Welsavel.Monitoring.HealthCheck.Abstractions.Configurations
+{
+    public class DirectoryConfig : ConfigBase
+    {
+        public string? Path { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welsavel.Monitoring.HealthCheck.Abstractions.Configurations
+{
+    public class RabbitMQConfig : ConfigBase
+    {
+        public string? ConnectionString { get; set; }
+    }
+}

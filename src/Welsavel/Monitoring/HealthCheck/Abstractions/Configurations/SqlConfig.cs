@@ -1,0 +1,7 @@
+namespace Welsavel.Monitoring.HealthCheck.Abstractions.Configurations
+{
+    public class SqlConfig : ConfigBase
+    {
+        public string? ConnectionString { get; set; }
+    }
+}
