@@ -12,7 +12,7 @@ listening() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
 background() { local log=$1; shift; setsid "$@" > $RUN/$log.log 2>&1 < /dev/null & }
 
 missing=$(for p in redis-server rabbitmq-server python3-pyftpdlib openssh-server python3-aiosmtpd openssl ca-certificates; do
-    dpkg -s $p > /dev/null 2>&1 || echo $p; done)
+    dpkg-query -W -f '${Status}' $p 2> /dev/null | grep -q 'ok installed' || echo $p; done)
 if [ -n "$missing" ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing > $RUN/apt.log
