@@ -68,37 +68,27 @@ public class CheckTests : IAsyncLifetime
         var values = new Dictionary<string, string>
         {
             ["SQL:sql:ConnectionString"] = "Server=${Servers:Host},1433;User Id=sa;Password=any;Encrypt=false;Pooling=false",
-            ["URL:url:URL"] = "${Servers:Web}/one",
-            ["URL:url-group:Group:0:URL"] = "${Servers:Web}/two",
-            ["RabbitMQ:rabbitmq:ConnectionString"] = "amqp://${Servers:Login}@${Servers:Host}:5673/",
+            ["URL:url:URL"] = $"{_url}/one",
+            ["URL:url-group:Group:0:URL"] = $"{_url}/two",
+            ["RabbitMQ:rabbitmq:ConnectionString"] = "amqp://guest:guest@${Servers:Host}:5673/",
             ["Directory:folder:Path"] = "${Servers:Folder}",
             ["FTP:ftp:Host"] = "ftp://${Servers:Host}:2121/",
-            ["FTP:ftp:Username"] = "${Servers:User}",
-            ["FTP:ftp:Password"] = "${Servers:Password}",
             ["FTP:sftp:Host"] = "${Servers:Host}",
-            ["FTP:sftp:Port"] = "${Servers:SftpPort}",
-            ["FTP:sftp:Username"] = "${Servers:User}",
-            ["FTP:sftp:Password"] = "${Servers:Password}",
+            ["FTP:sftp:Port"] = "2222",
             ["FTP:sftp:IsSecureFtp"] = "true",
             ["Redis:redis:ConnectionString"] = "${Servers:Host}:6379",
             ["CouchDb:couchdb:ServerUri"] = "http://${Servers:Host}:5984",
             ["CouchDb:couchdb:Database"] = "monitoring",
-            ["CouchDb:couchdb:Username"] = "${Servers:User}",
-            ["CouchDb:couchdb:Password"] = "${Servers:Password}",
             ["SMTP:smtp:Host"] = "${Servers:Host}",
             ["SMTP:smtp:Port"] = "2525",
-            ["SMTP:smtp:Username"] = "${Servers:User}",
-            ["SMTP:smtp:Password"] = "${Servers:Password}",
             ["SSL:ssl:Host"] = "localhost",
         };
+        foreach (var check in new[] { "FTP:ftp", "FTP:sftp", "CouchDb:couchdb", "SMTP:smtp" })
+            (values[$"{check}:Username"], values[$"{check}:Password"]) = ("monitor", "${Servers:Password}");
         var configuration = values.ToDictionary(v => $"Monitoring:HealthCheck:{v.Key}", v => (string?)v.Value);
         configuration["Servers:Host"] = "127.0.0.1";
-        configuration["Servers:Web"] = _url;
-        configuration["Servers:Login"] = "guest:guest";
         configuration["Servers:Folder"] = Path.GetTempPath();
-        configuration["Servers:User"] = "monitor";
         configuration["Servers:Password"] = "monitor-pass";
-        configuration["Servers:SftpPort"] = "2222";
 
         var (status, report) = await TestApp.ReportAsync(o => o.ReadFromConfig = true, configuration);
 
