@@ -1,5 +1,7 @@
 using System.Net;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
 using Welsavel.Monitoring.Abstractions;
@@ -99,5 +101,22 @@ public class EndpointTests
 
         Assert.Equal(domainName is null ? "app-1" : ApplicationIdUtility.Build(domainName), report.GetProperty("applicationId").GetString());
         Assert.Equal(domainName is null ? "Given description" : $"{domainName} application", report.GetProperty("description").GetString());
+    }
+
+    [Fact]
+    public async Task ReadingConfigurationKeepsItReloading()
+    {
+        var file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "appsettings.json");
+        File.WriteAllText(file, """{ "Value": "before" }""");
+        var builder = WebApplication.CreateBuilder();
+        builder.Configuration.AddJsonFile(file, optional: false, reloadOnChange: true);
+        builder.Services.SetupWelsavelHealthChecks(o => o.ReadFromConfig = true);
+        await using var app = builder.Build();
+
+        File.WriteAllText(file, """{ "Value": "after" }""");
+        for (var i = 0; i < 50 && app.Configuration["Value"] != "after"; i++)
+            await Task.Delay(100);
+
+        Assert.Equal("after", app.Configuration["Value"]);
     }
 }

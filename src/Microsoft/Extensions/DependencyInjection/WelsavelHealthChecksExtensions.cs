@@ -199,9 +199,9 @@ namespace Microsoft.Extensions.DependencyInjection
         private static void AddHealthCheckFromConfig(this IServiceCollection services, IHealthChecksBuilder builder)
         {
             // A temporary provider is built from the registrations made so far, only to read
-            // IConfiguration; it is disposed at the end of this method, so services resolved from
-            // it must not be kept.
-            using var serviceProvider = services.BuildServiceProvider();
+            // IConfiguration; it is not disposed, since that would dispose the application's
+            // configuration, which the checks keep, and stop it reloading.
+            var serviceProvider = services.BuildServiceProvider();
             using var scope = serviceProvider.CreateScope();
             var configuration = scope.ServiceProvider.GetService<IConfiguration>();
             services.AddHealthCheckFromConfig(builder, configuration);
