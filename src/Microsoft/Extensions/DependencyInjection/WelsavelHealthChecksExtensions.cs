@@ -10,7 +10,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
 using Microsoft.Extensions.DependencyInjection.Extensions;
-using RabbitMQ.Client;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,10 +17,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Text.Json;
 using System.Threading.Tasks;
 using HealthChecks.Network;
-using System.ComponentModel;
 
 namespace Microsoft.Extensions.DependencyInjection
 {
