@@ -242,7 +242,7 @@ namespace Microsoft.Extensions.DependencyInjection
                             // Entries whose URL cannot be parsed are skipped instead of failing
                             // start-up; the lambda's parsed result is discarded and the string is
                             // parsed again below.
-                            foreach (var g in url.Value.Group.Where(x => Uri.TryCreate(x.URL.ValueByExpression(configuration), UriKind.RelativeOrAbsolute, out var result)))
+                            foreach (var g in url.Value.Group.Where(x => Uri.TryCreate(x.URL.ValueByExpression(configuration), UriKind.RelativeOrAbsolute, out _)))
                             {
                                 // Each entry is sent with its own method.
                                 opt.AddUri(new Uri(g.URL.ValueByExpression(configuration)), setup => setup.UseHttpMethod(GetHttpMethod(g.HttpMethod)));
