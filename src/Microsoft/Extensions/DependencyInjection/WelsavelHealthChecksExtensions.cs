@@ -599,31 +599,29 @@ namespace Microsoft.Extensions.DependencyInjection
         /// </summary>
         private static void AddFolderForNetCore3_1_OR_5_0(KeyValuePair<string, DirectoryConfig> directory, IHealthChecksBuilder builder, IConfiguration configuration)
         {
+            builder.AddCheck(directory.Key, () =>
             {
-                builder.AddCheck(directory.Key, () =>
+                try
                 {
-                    try
+                    // Resolution happens on every run, so configuration changes are picked up
+                    // without restart.
+                    var path = configuration is null ? directory.Value.Path : directory.Value.Path.ValueByExpression(configuration);
+                    if (Directory.Exists(path))
                     {
-                        // Resolution happens on every run, so configuration changes are picked up
-                        // without restart.
-                        var path = configuration is null ? directory.Value.Path : directory.Value.Path.ValueByExpression(configuration);
-                        if (Directory.Exists(path))
-                        {
-                            return new HealthCheckResult(HealthStatus.Healthy, directory.Key, null, new Dictionary<string, object>() { ["Path"] = path });
-                        }
+                        return new HealthCheckResult(HealthStatus.Healthy, directory.Key, null, new Dictionary<string, object>() { ["Path"] = path });
+                    }
 
-                        return new HealthCheckResult((HealthStatus)directory.Value.FailureStatus(), directory.Key, null, new Dictionary<string, object>() { ["Path"] = path });
-                    }
-                    catch (Exception ex)
-                    {
-                        // Any exception, including one from resolving the path, is turned into a
-                        // failure result; the data then holds the raw configured value, not the
-                        // resolved path.
-                        return new HealthCheckResult((HealthStatus)directory.Value.FailureStatus(), directory.Key, ex, new Dictionary<string, object>() { ["Value"] = directory.Value.Path });
-                    }
-                },
-                tags: directory.Value.Tags2Enumerable());
-            }
+                    return new HealthCheckResult((HealthStatus)directory.Value.FailureStatus(), directory.Key, null, new Dictionary<string, object>() { ["Path"] = path });
+                }
+                catch (Exception ex)
+                {
+                    // Any exception, including one from resolving the path, is turned into a
+                    // failure result; the data then holds the raw configured value, not the
+                    // resolved path.
+                    return new HealthCheckResult((HealthStatus)directory.Value.FailureStatus(), directory.Key, ex, new Dictionary<string, object>() { ["Value"] = directory.Value.Path });
+                }
+            },
+            tags: directory.Value.Tags2Enumerable());
         }
 
         public static void UseWelsavelHealthCheck(this IApplicationBuilder app)
