@@ -25,7 +25,7 @@ namespace Welsavel.Monitoring.HealthCheck
                 var options = context.RequestServices.GetService<IOptions<ApplicationParameters>>();
                 // Only the presence of "formatted" counts, so "?formatted=false" still indents the
                 // output.
-                var formatted = (context.Request.Query.ContainsKey("formatted"));
+                var formatted = context.Request.Query.ContainsKey("formatted");
                 return context.Response.WriteAsync(report.ToJson(options!.Value, formatted));
             };
     }
