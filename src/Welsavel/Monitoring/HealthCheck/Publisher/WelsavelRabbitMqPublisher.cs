@@ -18,10 +18,10 @@ namespace Welsavel.Monitoring.HealthCheck.Publisher
         private readonly ApplicationParameters _applicationParameters;
         private readonly ILogger? _logger;
 
-        public WelsavelRabbitMqPublisher(IOptions<RabbitMqOptions> options,IOptions<ApplicationParameters> healthCheckConfigurationOptions,ILoggerFactory? loggerFactory)
+        public WelsavelRabbitMqPublisher(IOptions<RabbitMqOptions> options,IOptions<ApplicationParameters> applicationParameters,ILoggerFactory? loggerFactory)
         {
             _publisherOptions = options.Value;
-            _applicationParameters = healthCheckConfigurationOptions.Value;
+            _applicationParameters = applicationParameters.Value;
             _logger = loggerFactory?.CreateLogger(typeof(WelsavelRabbitMqPublisher));
         }
         /// <summary>
