@@ -633,9 +633,9 @@ namespace Microsoft.Extensions.DependencyInjection
                 ResponseWriter = WelsavelResponseWriter.ResponseWriter,
                 ResultStatusCodes =
                 {
-                    [HealthStatus.Healthy] = 200,
-                    [HealthStatus.Degraded] = 200,
-                    [HealthStatus.Unhealthy] = 503
+                    [HealthStatus.Healthy] = StatusCodes.Status200OK,
+                    [HealthStatus.Degraded] = StatusCodes.Status200OK,
+                    [HealthStatus.Unhealthy] = StatusCodes.Status503ServiceUnavailable
                 }
             });
         }
@@ -652,7 +652,7 @@ namespace Microsoft.Extensions.DependencyInjection
                 // Next is never called, so the branch ends here.
                 b.Use((HttpContext context, Func<Task> next) =>
                 {
-                    context.Response.StatusCode = 200;
+                    context.Response.StatusCode = StatusCodes.Status200OK;
                     return Task.CompletedTask;
                 });
             });
