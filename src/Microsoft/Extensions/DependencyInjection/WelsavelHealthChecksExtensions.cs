@@ -25,7 +25,7 @@ namespace Microsoft.Extensions.DependencyInjection
     public static class WelsavelHealthChecksExtensions
     {
         private const string HEALTH_CHECK_SECTION_KEY = "HealthCheck";
-        private const string MONITORING_CHECK_SECTION_KEY = "Monitoring";
+        private const string MONITORING_SECTION_KEY = "Monitoring";
 
         /// <summary>
         /// Adds a health publisher to the <see cref="IHealthChecksBuilder"/>.
@@ -127,7 +127,7 @@ namespace Microsoft.Extensions.DependencyInjection
         private static void AddHealthCheckFromConfig(this IServiceCollection services, IHealthChecksBuilder builder, IConfiguration configuration)
         {
             var monitoringConfig = new MonitoringConfiguration<WelsavelHealthChecksConfiguration>();
-            var monitoringSection = configuration.GetSection(MONITORING_CHECK_SECTION_KEY);
+            var monitoringSection = configuration.GetSection(MONITORING_SECTION_KEY);
 
 
             // Without a "Monitoring" section nothing from configuration is registered, not even
