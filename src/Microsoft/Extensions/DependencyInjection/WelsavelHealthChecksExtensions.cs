@@ -524,10 +524,10 @@ namespace Microsoft.Extensions.DependencyInjection
             {
                 builder.AddSftpHealthCheck(setup =>
                 {
-                    var build = new SftpConfigurationBuilder(config.Host, int.Parse(config.Port), userName: config.Username)
+                    var sftpConfiguration = new SftpConfigurationBuilder(config.Host, int.Parse(config.Port), userName: config.Username)
                                 .AddPasswordAuthentication(config.Password)
                                 .Build();
-                    setup.AddHost(build);
+                    setup.AddHost(sftpConfiguration);
                 },
                     name: name,
                     failureStatus: config.CastStatus(),
